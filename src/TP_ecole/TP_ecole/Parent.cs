@@ -25,7 +25,7 @@ namespace TP_ecole
                 }
                 using (var parentModel = new ParentModel())
                 {
-                    _children = parentModel.FindById(ChildrenId);
+                    _children = parentModel.FindByIiList();
                 }
                 return _children;
             }
