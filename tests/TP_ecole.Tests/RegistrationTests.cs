@@ -98,6 +98,19 @@ namespace TP_ecole.Tests
         }
 
         [Fact]
+        public void TwoRestrictionsAreListedAndSaved()
+        {
+            string name = NewName();
+            string output = Run(Answers(Parent("Marie", name, "2"), Pupil("Lea", name, "1", "2", "4"),
+                new[] { "1", "allergie", "arachide", "1", "religion", "porc", "2", "1", "2", "1", "2" }));
+
+            Assert.Contains("Ses restriction alimentaire ou autre sont :\narachide de type allergie\nporc de type religion\n", output);
+            Assert.Equal(new[] { "arachide|allergie", "porc|religion" }, Rows(
+                "SELECT pai.name, pai.type FROM student s JOIN pai_student ps ON ps.student_id = s.id " +
+                "JOIN pai ON pai.id = ps.pai_id WHERE s.lastname = @name ORDER BY pai.id", name));
+        }
+
+        [Fact]
         public void RecapAnswerTwoStartsAgainAndSavesOnlyTheSecondEntry()
         {
             string first = NewName(), second = NewName();

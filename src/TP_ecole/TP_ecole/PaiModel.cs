@@ -35,7 +35,7 @@ namespace TP_ecole.Model
         public Pai AddPai(string paiName, string paiType)
         {
             Pai p = new Pai();
-            MySqlCommand cmd = new MySqlCommand("INSERT INTO Pai (name, type) VALUES (@name, @type)", cnx)
+            MySqlCommand cmd = new MySqlCommand("INSERT INTO pai (name, type) VALUES (@name, @type)", cnx)
             {
                 CommandType = System.Data.CommandType.Text
             };

@@ -240,7 +240,6 @@ namespace TP_ecole
                     switch (choicenNextStep)
                     {
                         case "1":
-                            BoucleEncoursparent = false;
                             BoucleNext = false;
                             break;
 
