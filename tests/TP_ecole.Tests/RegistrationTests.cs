@@ -111,6 +111,27 @@ namespace TP_ecole.Tests
         }
 
         [Fact]
+        public void SecondChildHasTheSameParentsButItsOwnRestrictionsAndServices()
+        {
+            string name = NewName();
+            string output = Run(Answers(Parent("Sophie", name, "2"), Pupil("Lea", name, "1", "1", "1"),
+                new[] { "1", "allergie", "arachide", "1", "religion", "porc", "2", "1", "1", "2", "2", "1", "1" },
+                Pupil("Tom", name, "1", "2", "3"), new[] { "2", "3", "2", "1", "2" }));
+
+            Assert.Contains("Les parents de l'etudiant Tom sont :\nSophie " + name + "\n", output);
+            Assert.Contains("classe CP de Primaire\nSes restriction alimentaire ou autre sont :\n" +
+                "Le ou les services choisis sont : \nTransport scolaire\nCela", output);
+            const string Student = "FROM student s JOIN {0} x ON x.student_id = s.id {1} WHERE s.lastname = @name ORDER BY s.id, 2";
+            Assert.Equal(new[] { "Lea|arachide", "Lea|porc" },
+                Rows("SELECT s.firstname, pai.name " + string.Format(Student, "pai_student", "JOIN pai ON pai.id = x.pai_id"), name));
+            Assert.Equal(new[] { "Lea|1", "Lea|2", "Tom|3" },
+                Rows("SELECT s.firstname, x.serve_id " + string.Format(Student, "services_students", ""), name));
+            Assert.Equal(new[] { "Lea|Sophie " + name, "Tom|Sophie " + name },
+                Rows("SELECT s.firstname, CONCAT(p.firstname, ' ', p.lastname) " +
+                    string.Format(Student, "parent_student", "JOIN parent p ON p.id = x.parent_id"), name));
+        }
+
+        [Fact]
         public void RecapAnswerTwoStartsAgainAndSavesOnlyTheSecondEntry()
         {
             string first = NewName(), second = NewName();

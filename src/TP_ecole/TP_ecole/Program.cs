@@ -411,6 +411,8 @@ namespace TP_ecole
                 switch (Reponse)
                 {
                     case 1:
+                        _paiList = new List<Pai>();
+                        _serviceList = new List<Service>();
                         StudentAdd();//relancement du process de creation d'eleve si le parent a des frere et soeur a inscrire
                         Boucle = false;
                         break;
