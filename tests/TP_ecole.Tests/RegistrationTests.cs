@@ -16,6 +16,9 @@ namespace TP_ecole.Tests
     {
         private static readonly string ProgramPath = Path.Combine(AppContext.BaseDirectory, "TP_ecole.dll");
 
+        // les classes du programme lues ici trouvent LocalMySQL dans la configuration du programme
+        static RegistrationTests() => AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", ProgramPath + ".config");
+
         private static string Run(params string[] answers)
         {
             var start = new ProcessStartInfo("dotnet", $"\"{ProgramPath}\"")
@@ -40,8 +43,7 @@ namespace TP_ecole.Tests
 
         private static List<string> Rows(string sql, string name)
         {
-            var config = ConfigurationManager.OpenExeConfiguration(ProgramPath);
-            using var cnx = new MySqlConnection(config.ConnectionStrings.ConnectionStrings["LocalMySQL"].ConnectionString);
+            using var cnx = new MySqlConnection(ConfigurationManager.ConnectionStrings["LocalMySQL"].ConnectionString);
             using var cmd = new MySqlCommand(sql, cnx);
             cmd.Parameters.AddWithValue("@name", name);
             cnx.Open();
@@ -58,7 +60,7 @@ namespace TP_ecole.Tests
 
         // un parent, puis l'eleve jusqu'au choix de la classe
         private static string[] Parent(string firstname, string name, string type) =>
-            new[] { firstname, name, type, "marie", "0612345678", "2" };
+            new[] { firstname, name, type, "marie", "06 12 34 56 78", "2" };
 
         private static string[] Pupil(string firstname, string name, string school, string building, string classe) =>
             new[] { name, firstname, "celibataire", school, building, classe };
@@ -76,7 +78,7 @@ namespace TP_ecole.Tests
             Assert.Contains("l'ecole Ecole Jules Ferry A été demander, dans la classe CP de Primaire", output);
             Assert.Contains("Le ou les services choisis sont : \nCantine\n", output);
             Assert.Contains("Felicitation votre eleves a bien etait enregistré", output);
-            Assert.Equal(new[] { "Lea|3|celibataire|Marie|Mere|marie|612345678|1" }, Rows(
+            Assert.Equal(new[] { "Lea|3|celibataire|Marie|Mere|marie|06 12 34 56 78|1" }, Rows(
                 "SELECT s.firstname, s.classid, s.civilState, p.firstname, p.type, p.civilState, p.numberPhone, ss.serve_id " +
                 "FROM student s JOIN parent_student ps ON ps.student_id = s.id JOIN parent p ON p.id = ps.parent_id " +
                 "JOIN services_students ss ON ss.student_id = s.id WHERE s.lastname = @name AND p.lastname = @name", name));
@@ -129,6 +131,14 @@ namespace TP_ecole.Tests
             Assert.Equal(new[] { "Lea|Sophie " + name, "Tom|Sophie " + name },
                 Rows("SELECT s.firstname, CONCAT(p.firstname, ' ', p.lastname) " +
                     string.Format(Student, "parent_student", "JOIN parent p ON p.id = x.parent_id"), name));
+
+            // les parents ne sont enregistres qu'une fois, et chacun ne relit que ses propres liens
+            string parent = Assert.Single(Rows("SELECT id FROM parent WHERE lastname = @name", name));
+            Assert.Equal(new[] { "Lea", "Tom" }, new Parent { Id = int.Parse(parent) }.Children.Select(child => child.Firstname));
+            int[] pupils = Rows("SELECT id FROM student WHERE lastname = @name ORDER BY id", name).Select(int.Parse).ToArray();
+            Assert.Equal(new[] { "allergie", "religion" }, new Student { Id = pupils[0] }.Pai.Select(pai => pai.Type));
+            Assert.Empty(new Student { Id = pupils[1] }.Pai);
+            Assert.Equal(new[] { "Sophie" }, new Student { Id = pupils[1] }.Parent.Select(p => p.Firstname));
         }
 
         [Fact]

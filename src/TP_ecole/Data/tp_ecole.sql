@@ -44,7 +44,7 @@ CREATE TABLE parent (
     lastname VARCHAR(255),
     type VARCHAR(255),
     civilState VARCHAR(255),
-    numberPhone INT
+    numberPhone VARCHAR(255)
 );
 
 CREATE TABLE student (

@@ -13,7 +13,7 @@ namespace TP_ecole
 
         public string CivilState { get; set; }
 
-        public int NumberPhone { get; set; }
+        public string NumberPhone { get; set; }
 
         public List<Student> Children
         {
@@ -25,7 +25,7 @@ namespace TP_ecole
                 }
                 using (var parentModel = new ParentModel())
                 {
-                    _children = parentModel.FindByIiList();
+                    _children = parentModel.FindByIiList(Id);
                 }
                 return _children;
             }

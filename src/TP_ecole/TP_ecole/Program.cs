@@ -69,7 +69,7 @@ namespace TP_ecole
 
 
                 Console.Write("Entrer le numero de telephone du parent : ");
-                Parent.NumberPhone = Convert.ToInt32(Console.ReadLine());
+                Parent.NumberPhone = Console.ReadLine();
 
                 // enregistrement des donée de parent dans la liste _parentList
                 _parentList.Add(Parent); //Ajout des parent dans la liste
@@ -376,9 +376,12 @@ namespace TP_ecole
                 {
                     foreach (var parent in _parentList)
                     {
-                        parentModel.AddParent(parent.Firstname, parent.Lastname, parent.Type, parent.CivilState, parent.NumberPhone);
-                        Parent parents = parentModel.FindLastParent();
-                        parentModel.BindParent(parents.Id, student.Id); // lier les parent a l'eleve qui et actuelement en cours d'inscription 
+                        if (parent.Id == 0) // parent pas encore enregistre (les freres et soeurs reprennent les memes parents)
+                        {
+                            parentModel.AddParent(parent.Firstname, parent.Lastname, parent.Type, parent.CivilState, parent.NumberPhone);
+                            parent.Id = parentModel.FindLastParent().Id;
+                        }
+                        parentModel.BindParent(parent.Id, student.Id); // lier les parent a l'eleve qui et actuelement en cours d'inscription 
                     
 
                     }
@@ -407,7 +410,7 @@ namespace TP_ecole
                 Console.WriteLine("Souhaité vous ajouter une eleves ?");
                 Console.WriteLine("1 - Oui");
                 Console.WriteLine("2 - Non");
-                int Reponse = Convert.ToInt32(Console.ReadLine());
+                int.TryParse(Console.ReadLine(), out int Reponse);
                 switch (Reponse)
                 {
                     case 1:

@@ -27,7 +27,7 @@ namespace TP_ecole
                 }
                 using (var studentModel = new StudentModel())
                 {
-                    _listPai = studentModel.GetStudentsLinkPai();
+                    _listPai = studentModel.GetStudentsLinkPai(Id);
                 }
                 return _listPai;
             }
@@ -45,7 +45,7 @@ namespace TP_ecole
                 }
                 using (var studentModel = new StudentModel())
                 {
-                    _listParents = studentModel.GetParent();
+                    _listParents = studentModel.GetParent(Id);
                 }
                 return _listParents;
             }

@@ -177,15 +177,19 @@ namespace TP_ecole.Model
         /// <summary>
         /// Method to retrieve the parent of a student
         /// </summary>
+        /// <param name="idStudent">Identifier of the student</param>
         /// <returns>List of parents</returns>
-        public List<Parent> GetParent()
+        public List<Parent> GetParent(int idStudent)
         {
             //Instantiation of a List of Parent type
             List<Parent> parentstList = new List<Parent>();
             //SQL query
-            string sql = "SELECT * FROM parent left join parent_student ps on parent.id = ps.parent_id";
+            string sql = "SELECT * FROM parent left join parent_student ps on parent.id = ps.parent_id WHERE ps.student_id = @idStudent";
             //Obtaining the object allowing to execute the SQL query
             MySqlCommand find = new MySqlCommand(sql, cnx);
+            //Assign the value of each parameter
+            find.Parameters.Add("@idStudent", MySqlDbType.Int32);
+            find.Parameters["@idStudent"].Value = idStudent;
             //Open connection
             cnx.Open();
             //Obtaining the result on the query SQL
@@ -212,15 +216,19 @@ namespace TP_ecole.Model
         /// <summary>
         /// Method to get the pais linked to students
         /// </summary>
+        /// <param name="idStudent">Identifier of the student</param>
         /// <returns>List of pais</returns>
-        public List<Pai> GetStudentsLinkPai()
+        public List<Pai> GetStudentsLinkPai(int idStudent)
         {
             //Instantiation of a List of Pai type
             List<Pai> paiList = new List<Pai>();
             //SQL query
-            string sql = "SELECT * FROM pai left join pai_student ps on pai.id = ps.pai_id";
+            string sql = "SELECT * FROM pai left join pai_student ps on pai.id = ps.pai_id WHERE ps.student_id = @idStudent";
             //Obtaining the object allowing to execute the SQL query
             MySqlCommand find = new MySqlCommand(sql, cnx);
+            //Assign the value of each parameter
+            find.Parameters.Add("@idStudent", MySqlDbType.Int32);
+            find.Parameters["@idStudent"].Value = idStudent;
             //Open connection
             cnx.Open();
             //Obtaining the result on the query SQL

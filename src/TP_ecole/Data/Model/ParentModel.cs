@@ -107,7 +107,7 @@ namespace TP_ecole.Model
                     Firstname = result["firstname"].ToString(),
                     Lastname = result["lastname"].ToString(),
                     CivilState = result["civilState"].ToString(),
-                    NumberPhone = result["numberPhone"].GetHashCode()
+                    NumberPhone = result["numberPhone"].ToString()
                 };
             }
 
@@ -155,7 +155,7 @@ namespace TP_ecole.Model
         /// <param name="civilState">Civil State of the parent</param>
         /// <param name="numberPhone">Phone number of the parent</param>
         /// <returns>Parent to add</returns>
-        public Parent AddParent(string firstname, string lastname, string type, string civilState, int numberPhone)
+        public Parent AddParent(string firstname, string lastname, string type, string civilState, string numberPhone)
         {
             Parent newParent = new Parent();
             //SQL query
@@ -170,7 +170,7 @@ namespace TP_ecole.Model
             addParent.Parameters.Add("@lastname", MySqlDbType.VarChar);
             addParent.Parameters.Add("@type", MySqlDbType.VarChar);
             addParent.Parameters.Add("@civilState", MySqlDbType.VarChar);
-            addParent.Parameters.Add("@numberPhone", MySqlDbType.Int32);
+            addParent.Parameters.Add("@numberPhone", MySqlDbType.VarChar);
 
             addParent.Parameters["@firstname"].Value = firstname;
             addParent.Parameters["@lastname"].Value = lastname;
@@ -191,7 +191,7 @@ namespace TP_ecole.Model
                     Firstname = result["firstname"].ToString(),
                     Lastname = result["lastname"].ToString(),
                     CivilState = result["civilState"].ToString(),
-                    NumberPhone = result["numberPhone"].GetHashCode()
+                    NumberPhone = result["numberPhone"].ToString()
 
                 };
             }
@@ -227,7 +227,7 @@ namespace TP_ecole.Model
                     Firstname = result["firstname"].ToString(),
                     Lastname = result["lastname"].ToString(),
                     CivilState = result["civilState"].ToString(),
-                    NumberPhone = result["numberPhone"].GetHashCode()
+                    NumberPhone = result["numberPhone"].ToString()
                 };
                 listParents.Add(parentObject);
             }
@@ -241,17 +241,21 @@ namespace TP_ecole.Model
         /// <summary>
         /// Method used to display the students linked to parents
         /// </summary>
+        /// <param name="idParent">Identifier of the parent</param>
         /// <returns>List of all students linked to parent</returns>
-        public List<Student> FindByIiList()
+        public List<Student> FindByIiList(int idParent)
         {
             List<Student> listStudents = new List<Student>();
             //SQL query
-            string sql = "SELECT * FROM Parent_Student LEFT JOIN parent ON id = parent_id";
+            string sql = "SELECT * FROM parent_student LEFT JOIN student ON id = student_id WHERE parent_id = @idParent";
 
             //Obtaining the object allowing to execute the SQL query
             MySqlCommand findParentsByIdList = new MySqlCommand(sql, cnx);
             //Indicate which types of command can be passed from the string
             findParentsByIdList.CommandType = CommandType.Text;
+            //Assign the value of each parameter
+            findParentsByIdList.Parameters.Add("@idParent", MySqlDbType.Int32);
+            findParentsByIdList.Parameters["@idParent"].Value = idParent;
 
             //Open connection
             cnx.Open();
