@@ -123,14 +123,14 @@ namespace TP_ecole.Tests
             Assert.Contains("Les parents de l'etudiant Tom sont :\nSophie " + name + "\n", output);
             Assert.Contains("classe CP de Primaire\nSes restriction alimentaire ou autre sont :\n" +
                 "Le ou les services choisis sont : \nTransport scolaire\nCela", output);
-            const string Student = "FROM student s JOIN {0} x ON x.student_id = s.id {1} WHERE s.lastname = @name ORDER BY s.id, 2";
+            const string LinkedToStudent = "FROM student s JOIN {0} x ON x.student_id = s.id {1} WHERE s.lastname = @name ORDER BY s.id, 2";
             Assert.Equal(new[] { "Lea|arachide", "Lea|porc" },
-                Rows("SELECT s.firstname, pai.name " + string.Format(Student, "pai_student", "JOIN pai ON pai.id = x.pai_id"), name));
+                Rows("SELECT s.firstname, pai.name " + string.Format(LinkedToStudent, "pai_student", "JOIN pai ON pai.id = x.pai_id"), name));
             Assert.Equal(new[] { "Lea|1", "Lea|2", "Tom|3" },
-                Rows("SELECT s.firstname, x.serve_id " + string.Format(Student, "services_students", ""), name));
+                Rows("SELECT s.firstname, x.serve_id " + string.Format(LinkedToStudent, "services_students", ""), name));
             Assert.Equal(new[] { "Lea|Sophie " + name, "Tom|Sophie " + name },
                 Rows("SELECT s.firstname, CONCAT(p.firstname, ' ', p.lastname) " +
-                    string.Format(Student, "parent_student", "JOIN parent p ON p.id = x.parent_id"), name));
+                    string.Format(LinkedToStudent, "parent_student", "JOIN parent p ON p.id = x.parent_id"), name));
 
             // les parents ne sont enregistres qu'une fois, et chacun ne relit que ses propres liens
             string parent = Assert.Single(Rows("SELECT id FROM parent WHERE lastname = @name", name));
