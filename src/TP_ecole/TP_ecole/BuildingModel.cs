@@ -70,7 +70,7 @@ namespace TP_ecole.Model
             cnx.Dispose();
         }
 
-        public Building FindById(int toInt32)
+        public Building FindById(int id)
         {
             Building building = new Building();
             MySqlCommand cmd = new MySqlCommand("SELECT * FROM batiment WHERE batiment.id = @id", cnx)
@@ -78,7 +78,7 @@ namespace TP_ecole.Model
                 CommandType = System.Data.CommandType.Text
             };
             cmd.Parameters.Add(new MySqlParameter("@id", MySqlDbType.Int32));
-            cmd.Parameters["@id"].Value = toInt32;
+            cmd.Parameters["@id"].Value = id;
             cnx.Open();
             MySqlDataReader reader = cmd.ExecuteReader();
             while (reader.Read())

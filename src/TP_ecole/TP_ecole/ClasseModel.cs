@@ -37,7 +37,7 @@ namespace TP_ecole.Model
             return listeClasse;
         }
 
-        public List<Classe> FindAllByBuilding(int toInt32)
+        public List<Classe> FindAllByBuilding(int id)
         {
             List<Classe> listeClasse = new List<Classe>();
             MySqlCommand cmd = new MySqlCommand("SELECT * FROM class LEFT JOIN batiment ON batimentid = batiment.id WHERE batiment.id = @id", cnx)
@@ -45,7 +45,7 @@ namespace TP_ecole.Model
                 CommandType = System.Data.CommandType.Text
             };
             cmd.Parameters.Add(new MySqlParameter("@id", MySqlDbType.Int32));
-            cmd.Parameters["@id"].Value = toInt32;
+            cmd.Parameters["@id"].Value = id;
             cnx.Open();
             MySqlDataReader reader = cmd.ExecuteReader();
             while (reader.Read())
@@ -61,7 +61,7 @@ namespace TP_ecole.Model
             cnx.Close();
             return listeClasse;
         }
-        public Classe FindById(int toInt32)
+        public Classe FindById(int id)
         {
             Classe classe = new Classe();
             MySqlCommand cmd = new MySqlCommand("SELECT * FROM class WHERE class.id = @id", cnx)
@@ -69,7 +69,7 @@ namespace TP_ecole.Model
                 CommandType = System.Data.CommandType.Text
             };
             cmd.Parameters.Add(new MySqlParameter("@id", MySqlDbType.Int32));
-            cmd.Parameters["@id"].Value = toInt32;
+            cmd.Parameters["@id"].Value = id;
             cnx.Open();
             MySqlDataReader reader = cmd.ExecuteReader();
             while (reader.Read())

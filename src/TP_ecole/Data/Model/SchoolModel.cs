@@ -55,9 +55,9 @@ namespace TP_ecole.Model
         /// <summary>
         /// Method allowing to search a school by its identifier
         /// </summary>
-        /// <param name="toInt32">School identifier</param>
+        /// <param name="id">School identifier</param>
         /// <returns>School corresponding to the searched identifier</returns>
-        public School FindById(int toInt32)
+        public School FindById(int id)
         {
             School schoolObject = new School();
 
@@ -68,7 +68,7 @@ namespace TP_ecole.Model
             findSchoolForId.CommandType = CommandType.Text;
             //Assign the value of the parameter
             findSchoolForId.Parameters.Add("@id", MySqlDbType.Int32);
-            findSchoolForId.Parameters["@id"].Value = toInt32;
+            findSchoolForId.Parameters["@id"].Value = id;
             //Open connection
             cnx.Open();
             //Obtaining the result on the query SQL

@@ -53,9 +53,9 @@ namespace TP_ecole.Model
         /// <summary>
         /// Method to find a service thanks to its identifier
         /// </summary>
-        /// <param name="toInt32">Searched ID</param>
+        /// <param name="id">Searched ID</param>
         /// <returns>The service corresponding to the searched identifier</returns>
-        public Service FindById(int toInt32)
+        public Service FindById(int id)
         {
             Service serviceObject = new Service();
             //SQL query
@@ -66,7 +66,7 @@ namespace TP_ecole.Model
             findServiceForId.CommandType = CommandType.Text;
             //Assign the value of the parameter
             findServiceForId.Parameters.Add("@id", MySqlDbType.Int32);
-            findServiceForId.Parameters["@id"].Value = toInt32;
+            findServiceForId.Parameters["@id"].Value = id;
             //Open connection
             cnx.Open();
             //Obtaining the result on the query SQL
