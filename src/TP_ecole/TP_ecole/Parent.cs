@@ -25,7 +25,7 @@ namespace TP_ecole
                 }
                 using (var parentModel = new ParentModel())
                 {
-                    _children = parentModel.FindByIiList(Id);
+                    _children = parentModel.FindStudentsByParent(Id);
                 }
                 return _children;
             }

@@ -243,24 +243,24 @@ namespace TP_ecole.Model
         /// </summary>
         /// <param name="idParent">Identifier of the parent</param>
         /// <returns>List of all students linked to parent</returns>
-        public List<Student> FindByIiList(int idParent)
+        public List<Student> FindStudentsByParent(int idParent)
         {
             List<Student> listStudents = new List<Student>();
             //SQL query
             string sql = "SELECT * FROM parent_student LEFT JOIN student ON id = student_id WHERE parent_id = @idParent";
 
             //Obtaining the object allowing to execute the SQL query
-            MySqlCommand findParentsByIdList = new MySqlCommand(sql, cnx);
+            MySqlCommand findStudentsByParent = new MySqlCommand(sql, cnx);
             //Indicate which types of command can be passed from the string
-            findParentsByIdList.CommandType = CommandType.Text;
+            findStudentsByParent.CommandType = CommandType.Text;
             //Assign the value of each parameter
-            findParentsByIdList.Parameters.Add("@idParent", MySqlDbType.Int32);
-            findParentsByIdList.Parameters["@idParent"].Value = idParent;
+            findStudentsByParent.Parameters.Add("@idParent", MySqlDbType.Int32);
+            findStudentsByParent.Parameters["@idParent"].Value = idParent;
 
             //Open connection
             cnx.Open();
             //Obtaining the result on the query SQL
-            MySqlDataReader result = findParentsByIdList.ExecuteReader();
+            MySqlDataReader result = findStudentsByParent.ExecuteReader();
             //Assigning the results of the SQL query to the objects contained in the students' list
             while (result.Read())
             {
