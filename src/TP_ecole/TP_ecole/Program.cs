@@ -146,9 +146,9 @@ namespace TP_ecole
 
                 // recupuperation de tout les batiments dans une ecole définie en fonction de l'id entré  le par l'utilisateur
                 _buildingList = new List<Building>();
-                using (BuildingModel bulding = new BuildingModel())
+                using (BuildingModel building = new BuildingModel())
                 {
-                    _buildingList = bulding.FindBySchool(schoolChoice);
+                    _buildingList = building.FindBySchool(schoolChoice);
                 }
                 Console.WriteLine("Choisissez une section : ");
                 foreach (Building building in _buildingList)
@@ -187,9 +187,9 @@ namespace TP_ecole
                     Console.WriteLine("1 - Pour preciser des restrictions alimentaire ou autre de l'etudiant");
                     Console.WriteLine("2 - Passer directement a la selection des services");
                     Console.Write("Votre choix : ");
-                    string choiceNaxtStep = Console.ReadLine();
+                    string choiceNextStep = Console.ReadLine();
 
-                    switch (choiceNaxtStep)
+                    switch (choiceNextStep)
                     {
                         case "1":
                             BoucleNext = false;
@@ -198,7 +198,7 @@ namespace TP_ecole
 
                         case "2":
                             BoucleNext = false;
-                            ServivesListAdd();
+                            ServicesListAdd();
                             break;
                     }
                 }
@@ -235,9 +235,9 @@ namespace TP_ecole
                     Console.WriteLine("1 - Si vous souhaitez ajouter un autre type de restriction");
                     Console.WriteLine("2 - Pour selectionner les  inscription au different services proposé");
                     Console.Write("Votre choix : ");
-                    string choicenNextStep = Console.ReadLine();
+                    string choiceNextStep = Console.ReadLine();
 
-                    switch (choicenNextStep)
+                    switch (choiceNextStep)
                     {
                         case "1":
                             BoucleNext = false;
@@ -246,7 +246,7 @@ namespace TP_ecole
                         case "2":
                             BoucleEncoursparent = false;
                             BoucleNext = false;
-                            ServivesListAdd();
+                            ServicesListAdd();
                             break;
                     }
                 }  
@@ -254,7 +254,7 @@ namespace TP_ecole
             return _paiList;
         }
 
-        private static List<Service> ServivesListAdd()
+        private static List<Service> ServicesListAdd()
 
         {
             bool BoucleEncoursParcours = true;
