@@ -8,7 +8,7 @@ namespace TP_ecole
 {
     static class Program
     {
-        private static Student _students = new Student();
+        private static Student _student = new Student();
         private static List<Building> _buildingList = new List<Building>();
         private static List<Classe> _classList = new List<Classe>();
         private static List<School> _schoolList = new List<School>();
@@ -107,8 +107,8 @@ namespace TP_ecole
 
         private static Student StudentAdd()
         {
-            bool Msg = true;
-            while (Msg)
+            bool BoucleEncoursEleve = true;
+            while (BoucleEncoursEleve)
             {
                 Console.ForegroundColor = ConsoleColor.White;
                 Console.BackgroundColor = ConsoleColor.DarkGreen;
@@ -119,13 +119,13 @@ namespace TP_ecole
               
                 Console.BackgroundColor = ConsoleColor.Red;
                 Console.Write("Nom : ");
-                _students.Lastname = Console.ReadLine();
+                _student.Lastname = Console.ReadLine();
 
                 Console.Write("Prenom : ");
-                _students.Firstname = Console.ReadLine();
+                _student.Firstname = Console.ReadLine();
 
                 Console.Write("Etat Civil : ");
-                _students.CivilState = Console.ReadLine();
+                _student.CivilState = Console.ReadLine();
 
                 // recupuperation de toute les ecoles afin d'afficher une liste et de permettre l'utilisateur de faire se choix dans celle ci
                 using (SchoolModel school = new SchoolModel())
@@ -133,9 +133,9 @@ namespace TP_ecole
                     _schoolList = school.FindAll();
                 }
                 Console.WriteLine("Choisissez une ecole : ");
-                foreach (School schools in _schoolList)
+                foreach (School school in _schoolList)
                 {
-                    Console.WriteLine($"{schools.Id} - {schools.Name} {schools.Adress}");
+                    Console.WriteLine($"{school.Id} - {school.Name} {school.Adress}");
                 }
                 Console.Write("Ecole Seletionnee : ");
                 int schoolChoice = Convert.ToInt32(Console.ReadLine());
@@ -175,7 +175,7 @@ namespace TP_ecole
                 int chooseClasse = Convert.ToInt32(Console.ReadLine());
                 using (ClasseModel classe = new ClasseModel())
                 {
-                    _students.Classe = classe.FindById(chooseClasse);
+                    _student.Classe = classe.FindById(chooseClasse);
                 }
 
                 //sauvegarde facultative des restriction liee a la nourriture
@@ -202,17 +202,17 @@ namespace TP_ecole
                             break;
                     }
                 }
-                Msg = false;
+                BoucleEncoursEleve = false;
             }
-            return _students;
+            return _student;
         }
 
 
         private static List<Pai> PaiListAdd()
         {
             Console.WriteLine("information Allergie et restriction Alimentaire"); //affichage d'un message pour indiquer au parent qu'il sont ici afin de rremplir les infomation de retiction de leurs enfant
-            bool BoucleEncoursparent = true;
-            while (BoucleEncoursparent)
+            bool BoucleEncoursPai = true;
+            while (BoucleEncoursPai)
             {
                 Pai Pai = new Pai(); //trasformation de la variable pai en objet afin de pouvoir le manipuler plus facilement
 
@@ -244,7 +244,7 @@ namespace TP_ecole
                             break;
 
                         case "2":
-                            BoucleEncoursparent = false;
+                            BoucleEncoursPai = false;
                             BoucleNext = false;
                             ServicesListAdd();
                             break;
@@ -267,9 +267,9 @@ namespace TP_ecole
                     ServiceList = service.FindAll();
                 }
 
-                foreach (Service serviceList in ServiceList)
+                foreach (Service service in ServiceList)
                 {
-                    Console.WriteLine($"{serviceList.Id} {serviceList.Type}");
+                    Console.WriteLine($"{service.Id} {service.Type}");
                 }
                 Console.Write("Votre selection : ");
                 int selectService = Convert.ToInt32(Console.ReadLine());
@@ -314,21 +314,21 @@ namespace TP_ecole
             Console.WriteLine("Recapitulatif");
 
             Console.BackgroundColor = ConsoleColor.DarkRed;
-            Console.WriteLine("Les parents de l'etudiant "+ _students.Firstname +" sont :");
+            Console.WriteLine("Les parents de l'etudiant "+ _student.Firstname +" sont :");
             foreach (var parent in _parentList)
             {
                 Console.WriteLine(parent.Firstname +" "+ parent.Lastname);
             }
-            Console.WriteLine("Une inscription dans l'ecole " + _students.Classe.Building.School.Name +" A été demander, dans la classe "+ _students.Classe.Level +" de " + _students.Classe.Building.Type);
+            Console.WriteLine("Une inscription dans l'ecole " + _student.Classe.Building.School.Name +" A été demander, dans la classe "+ _student.Classe.Level +" de " + _student.Classe.Building.Type);
             Console.WriteLine("Ses restriction alimentaire ou autre sont :");
             foreach (var pai in _paiList)
             {
                 Console.WriteLine(pai.Name  +" de type "+ pai.Type);
             }
             Console.WriteLine("Le ou les services choisis sont : ");
-            foreach(Service services in _serviceList)
+            foreach(Service service in _serviceList)
             {
-                Console.WriteLine(services.Type);
+                Console.WriteLine(service.Type);
             }
             bool boucle = true;
             while(boucle)
@@ -351,7 +351,7 @@ namespace TP_ecole
                         _classList = new List<Classe>();
                         _schoolList = new List<School>();
                         _serviceList = new List<Service>();
-                        _students = new Student();
+                        _student = new Student();
                         _paiList = new List<Pai>();
                         _parentList = new List<Parent>();
                         ParentListAdd();
@@ -369,7 +369,7 @@ namespace TP_ecole
         {
             using (var studentModel = new StudentModel())
             {
-                studentModel.AddStudent(_students.Firstname, _students.Lastname, _students.Classe.Id, _students.CivilState); // ajout des student dans la base de donnée
+                studentModel.AddStudent(_student.Firstname, _student.Lastname, _student.Classe.Id, _student.CivilState); // ajout des student dans la base de donnée
                 Student student = studentModel.FindLastStudent();
 
                 using (var parentModel = new ParentModel())
@@ -392,8 +392,8 @@ namespace TP_ecole
                     foreach (var pai in _paiList)
                     {
                         paiModel.AddPai(pai.Name, pai.Type);
-                        Pai pais = paiModel.FindLastPai();
-                        studentModel.BindPai(pais.Id, student.Id);
+                        Pai lastPai = paiModel.FindLastPai();
+                        studentModel.BindPai(lastPai.Id, student.Id);
 
                     }
                 }
