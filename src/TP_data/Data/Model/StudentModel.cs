@@ -182,7 +182,7 @@ namespace TP_ecole.Model
         public List<Parent> GetParent(int idStudent)
         {
             //Instantiation of a List of Parent type
-            List<Parent> parentstList = new List<Parent>();
+            List<Parent> parentsList = new List<Parent>();
             //SQL query
             string sql = "SELECT * FROM parent left join parent_student ps on parent.id = ps.parent_id WHERE ps.student_id = @idStudent";
             //Obtaining the object allowing to execute the SQL query
@@ -204,12 +204,12 @@ namespace TP_ecole.Model
                     CivilState = dataReader["civilState"].ToString()
                 };
                 //Add object in list
-                parentstList.Add(parentObject);
+                parentsList.Add(parentObject);
             }
             //Close connection
             cnx.Close();
             //Return the list of the class Parent
-            return parentstList;
+            return parentsList;
         }
 
 

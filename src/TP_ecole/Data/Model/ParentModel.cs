@@ -54,7 +54,7 @@ namespace TP_ecole.Model
         /// <returns>Last student registered in the database</returns>
         public Student FindLastStudent()
         {
-            Student listStudents = new Student();
+            Student studentObject = new Student();
             //SQL query
             string sql = "SELECT * FROM student " +
                 "ORDER BY id DESC LIMIT 0,1";
@@ -67,7 +67,7 @@ namespace TP_ecole.Model
             //Assigning the results of the SQL query to the object student
             while (result.Read())
             {
-                listStudents = new Student
+                studentObject = new Student
                 {
                     Id = result.GetInt32("id"),
                     Firstname = result["firstname"].ToString(),
@@ -79,7 +79,7 @@ namespace TP_ecole.Model
             //Close connection
             cnx.Close();
             //Return the object student generated
-            return listStudents;
+            return studentObject;
         }
 
         /// <summary>
@@ -88,19 +88,19 @@ namespace TP_ecole.Model
         /// <returns>Last user registered in the database</returns>
         public Parent FindLastParent()
         {
-            Parent listParents = new Parent();
+            Parent parentObject = new Parent();
             //SQL query
             string sql = "SELECT * FROM parent ORDER BY id DESC LIMIT 0,1";
 
             //Obtaining the object allowing to execute the SQL request against an open connection
-            MySqlCommand findStudent = new MySqlCommand(sql, cnx);
+            MySqlCommand findParent = new MySqlCommand(sql, cnx);
             //Open connection
             cnx.Open();
-            MySqlDataReader result = findStudent.ExecuteReader();
+            MySqlDataReader result = findParent.ExecuteReader();
             //Assigning the results of the SQL query to the object parent
             while (result.Read())
             {
-                listParents = new Parent
+                parentObject = new Parent
                 {
                     Id = result.GetInt32("id"),
                     Type = result["type"].ToString(),
@@ -114,7 +114,7 @@ namespace TP_ecole.Model
             //Close connection
             cnx.Close();
             //Return the object parent generated
-            return listParents;
+            return parentObject;
         }
 
         /// <summary>
@@ -128,20 +128,20 @@ namespace TP_ecole.Model
             string sql = "INSERT INTO parent_student (parent_id, student_id) " + "VALUES (@idParent, @idStudent)";
 
             //Object obtention allowing to execute the SQL query
-            MySqlCommand addParent = new MySqlCommand(sql, cnx);
+            MySqlCommand bindStudent = new MySqlCommand(sql, cnx);
             //Indicate which types of command can be passed from the string
-            addParent.CommandType = CommandType.Text;
+            bindStudent.CommandType = CommandType.Text;
 
             //Assign the value of each parameter
-            addParent.Parameters.Add("@idParent", MySqlDbType.Int32);
-            addParent.Parameters.Add("@idStudent", MySqlDbType.Int32);
-            addParent.Parameters["@idParent"].Value = idParent;
-            addParent.Parameters["@idStudent"].Value = idStudent;
+            bindStudent.Parameters.Add("@idParent", MySqlDbType.Int32);
+            bindStudent.Parameters.Add("@idStudent", MySqlDbType.Int32);
+            bindStudent.Parameters["@idParent"].Value = idParent;
+            bindStudent.Parameters["@idStudent"].Value = idStudent;
 
             //Open connection
             cnx.Open();
             //Execute the SQL query against the connection
-            addParent.ExecuteReader();
+            bindStudent.ExecuteReader();
             //Close connection
             cnx.Close();
         }
