@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Utils;
 using TP_ecole.Model;
-using System.Data.SqlClient;
 
 namespace TP_ecole
 {

@@ -41,7 +41,7 @@ namespace TP_ecole.Model
                     Id = result.GetInt32("id"),
                     Name = result["name"].ToString(),
                     Adress = result["adress"].ToString(),
-                    CreatedAt = result.GetDateTime(("created_at"))
+                    CreatedAt = result.GetDateTime("created_at")
                 };
                 listSchool.Add(schoolObject);
             }
